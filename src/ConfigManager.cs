@@ -201,6 +201,7 @@ public class ConfigManager : MonoBehaviour {
 		}
 		// Saved at once so the swipe setting survives a restart.
 		SaveDataManager.SetBool("isSwipeReverse",SystemManagerSingleton.isSwipeReverse);
+		SaveDataManager.Save();
 
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Garvevik;
-using Garvevik.Curtain;
 
 public class DEBUG_KamTest : MonoBehaviour {
 		

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Garvevik;
-using Garvevik.Curtain;
 
 public class DEBUG_SkipTutorial : MonoBehaviour {
 

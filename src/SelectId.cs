@@ -166,7 +166,7 @@ public class SelectId : MonoBehaviour,IPointerDownHandler,IPointerUpHandler {
 		if(buttonComponent.interactable == true) {
 
 
-			SingletonMonoBehaviour<SoundPlayer>.Instance.FadeBGMTime (SoundPlayer.BgmFade.Out, 0.4f);
+			SingletonMonoBehaviour<SoundPlayer>.Instance.FadeBGMTime (SoundPlayer.BgmFade.Out, 0.4f, 0);
 
 			SystemManagerSingleton.stageId = id;
 			SystemManagerSingleton.gameMode = stageMode;

@@ -151,6 +151,12 @@ public class SelectPanelManager : MonoBehaviour {
 		return currentY == (int)POSITION.UP;
 	}
 
+	// ステージアイコンのボタンから呼ばれる
+	public void SelectStage(int stageNo){
+		SystemManagerSingleton.stageNo = stageNo;
+		SetUp();
+	}
+
 	public void OnDown(){
 
 		hasCancel = false;

@@ -2,7 +2,6 @@ using Garvevik;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage;
 using UnityEngine;
 
 /// <summary>

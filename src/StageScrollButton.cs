@@ -60,6 +60,8 @@ public class StageScrollButton : MonoBehaviour {
 		} else {
 			selfRect.localScale = defaultScale;
 		}
+
+		scrollPanel.anchoredPosition = SystemManagerSingleton.stageSelectBgPosition;
 		
 	}
 

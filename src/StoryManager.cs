@@ -208,9 +208,7 @@ public class StoryManager : MonoBehaviour,TapAreaInterface
                     StartCoroutine("loadBGMAfter");
                 }
 
-                
-                // loadBGMAfter reads storyStatus + 1 after this increment, so it uses the line
-                // after the new one.
+
                 storyStatus++;
             }
             tapped = false;
@@ -246,10 +244,7 @@ public class StoryManager : MonoBehaviour,TapAreaInterface
         }
     }
 
-    /// <summary>
-    /// Started by name with a float argument, while the parameter is an int.
-    /// </summary>
-    IEnumerator ChangeText(int seconds)
+    IEnumerator ChangeText(float seconds)
     {
         msgonoffButton.SetActive(false);
         isProceedable = false;
@@ -271,7 +266,7 @@ public class StoryManager : MonoBehaviour,TapAreaInterface
         // bgm_none fades the music out rather than starting a track.
         if (bgmID != BGMID.bgm_none)
         {
-            SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGMFade((int)story[storySelector].messagelist[storyStatus + 1].bgm, 0.5f, -1,true);
+            SingletonMonoBehaviour<SoundPlayer>.Instance.PlayBGMFade((int)bgmID, 0.5f, -1,true);
         }
         else
         {
