@@ -38,7 +38,7 @@ public static class Program
             case "load": Application.LoadLevel(w[1]); break;
             case "wait": Scenes.Run(float.Parse(w[1])); return true;
             case "click": Scenes.Click(w[1], w.ElementAtOrDefault(2), w.ElementAtOrDefault(3)); break;
-            case "tap": Scenes.Touch(new Vector3(0, 0, 0)); return true;
+            case "tap": Scenes.Touch(new Vector3(0, 0, 0), w.Length > 2 ? new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0) : (Vector3?)null); return true;
             case "swipe":
                 int dir = Array.IndexOf(new[] { "up", "down", "left", "right" }, w[1]);
                 Scenes.Touch(new[] { new Vector3(0, 100, 0), new Vector3(0, -100, 0), new Vector3(-100, 0, 0), new Vector3(100, 0, 0) }[dir]);

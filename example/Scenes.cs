@@ -345,10 +345,10 @@ public static class Scenes
     /// <summary>The scene object of that name, active or not.</summary>
     public static GameObject Find(string name) { return Host.SceneObjects().FirstOrDefault(go => go.name == name); }
 
-    /// <summary>A touch that goes down and comes up again, moved by the given distance.</summary>
-    public static void Touch(Vector3 move)
+    /// <summary>A touch that goes down and comes up again, moved by the given distance; at the screen's centre unless told.</summary>
+    public static void Touch(Vector3 move, Vector3? start = null)
     {
-        var at = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        Vector3 at = start ?? new Vector3(Screen.width / 2, Screen.height / 2, 0);
         Host.SetMouse(true, true, false, at);
         Frame();
         Host.SetMouse(false, false, true, at + move);
