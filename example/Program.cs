@@ -80,7 +80,13 @@ public static class Program
             Animator anim = go.GetComponent<Animator>();
             if (anim != null && anim.currentState != string.Empty) line += " <" + anim.currentState + ">";
             Vector2 at = ((RectTransform)go.transform).anchoredPosition;
-            if (at != new Vector2(0, 0)) line += " at " + at;
+            Transform parent = go.transform.parent;
+            if (parent != null && parent.GetComponent<AttackManager>() != null)
+            {
+                Vector2 cell = at * (7 / ((RectTransform)parent).sizeDelta.x) + new Vector2(3, 3);
+                line += " on (" + Mathf.Floor(cell.x + 0.5f) + "," + Mathf.Floor(cell.y + 0.5f) + ")";
+            }
+            else if (at != new Vector2(0, 0)) line += " at " + at;
             Console.WriteLine("  " + line);
         }
     }

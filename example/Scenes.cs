@@ -78,7 +78,9 @@ public static class Scenes
         Host.AddScene("Title", Title);
         Host.AddScene("StageSelect", StageSelect);
         Host.AddScene("Story", Story);
-        Host.AddScene("Stage", Stage);
+        Host.AddScene("TutorialA", () => StageGame(false));
+        Host.AddScene("TutorialC", TutorialC);
+        Host.AddScene("Stage", () => StageGame(true));
         Host.AddScene("Maintenance", Maintenance);
         Host.AddScene("kamcord", () => { });
     }
@@ -290,13 +292,71 @@ public static class Scenes
         Obj("TapArea", canvas).AddComponent<isTapped>().manager = story.gameObject;
     }
 
-    static void Stage()
+    /// <summary>The 7x7 stage (700 px a side) with its attack manager, under the background.</summary>
+    static AttackManager Board(GameObject canvas)
+    {
+        GameObject stage = Picture("Stage", canvas).gameObject;
+        ((RectTransform)stage.transform).sizeDelta = new Vector2(700, 700);
+        AttackManager attack = stage.AddComponent<AttackManager>();
+        attack.attackPanel = Host.Prefab("AttackPanel");
+        attack.attackPanel.AddComponent<Image>();
+        return attack;
+    }
+
+    static GameObject Prefab<T>(string name) where T : Component
+    {
+        GameObject prefab = Host.Prefab(name);
+        prefab.AddComponent<Image>().sprite = new Sprite(name);
+        prefab.AddComponent<T>();
+        return prefab;
+    }
+
+    static A_Player_Tutorial Slime(string name, AttackManager stage)
+    {
+        A_Player_Tutorial slime = Picture(name, stage.gameObject).gameObject.AddComponent<A_Player_Tutorial>();
+        slime.gameObject.AddComponent<Animator>();
+        return slime;
+    }
+
+    static void StageGame(bool stage)
     {
         GameObject canvas = Obj("Canvas");
         canvas.AddComponent<BattleBGM>();
         Label("EnemyCount", canvas).gameObject.AddComponent<ScoreDraw>();
-        Obj("Interstitial").AddComponent<ZucksAdStartShowInterstitial>();
+        A_TutorialManager manager = Obj("TutorialManager").AddComponent<A_TutorialManager>();
+        manager.bgImageComponent = Picture("Background", canvas);
+        manager.bgRectComponent = (RectTransform)manager.bgImageComponent.transform;
+        manager.attackManager = Board(canvas);
+        manager.stageImageComponent = manager.attackManager.GetComponent<Image>();
+        manager.stageRectComponent = (RectTransform)manager.attackManager.transform;
+        manager.playerComponent = Slime("Slime", manager.attackManager);
+        manager.playerRectComponent = (RectTransform)manager.playerComponent.transform;
+        manager.playerAnimComponent = manager.playerComponent.GetComponent<Animator>();
+        manager.fakePlayer = Slime("FakeSlime", manager.attackManager);
+        manager.enemy = new[] { "Knight", "Witch", "Archer", "Clown", "Paladin", "Ninja", "Bomber", "Sage", "Bomb" }.Select(Prefab<Actor>).ToArray();
+        manager.stageGimick = new[] { "SlimeFloor", "QuickSand", "Ivy", "MovePanel", "Pole", "Herb", "Lava", "Orb" }.Select(Prefab<GimickBase>).ToArray();
+        manager.bgImage = Sprites("background", 8);
+        manager.stageImage = Sprites("stage", 8);
+        for (int i = 1; i <= 2; i++)
+        {
+            RectTransform caption = (RectTransform)Picture("Caption" + i, canvas).transform;
+            Text text = Label("CaptionText" + i, caption.gameObject);
+            if (i == 1)
+            {
+                manager.tutorialText1Rect = caption;
+                manager.tutorialText1Text = text;
+                manager.tutorialText1TextRect = (RectTransform)text.transform;
+            }
+            else
+            {
+                manager.tutorialText2Rect = caption;
+                manager.tutorialText2Text = text;
+                manager.tutorialText2TextRect = (RectTransform)text.transform;
+            }
+        }
+        if (!stage) return;
 
+        Obj("Interstitial").AddComponent<ZucksAdStartShowInterstitial>();
         GameObject result = Obj("Result", canvas, false);
         ShowScore show = Obj("ScorePanel", result).AddComponent<ShowScore>();
         show.score = Label("Score", show.gameObject).gameObject;
@@ -318,6 +378,36 @@ public static class Scenes
         endless.globalRankText = Label("GlobalRankText", endless.gameObject, "世界ランキング");
         endless.globalRank.gameObject.SetActive(false);
         endless.globalRankText.gameObject.SetActive(false);
+    }
+
+    static void TutorialC()
+    {
+        GameObject canvas = Obj("Canvas");
+        TutorialManagerC manager = Obj("TutorialManager").AddComponent<TutorialManagerC>();
+        manager.canvas = canvas;
+        manager.bg = Picture("Background", canvas).gameObject;
+        manager.attackManager = Board(canvas);
+        manager.stage = manager.attackManager.gameObject;
+        manager.stageRectComponent = (RectTransform)manager.stage.transform;
+        manager.bgImage = new Sprite("background0");
+        manager.stageImage = new Sprite("stage0");
+        A_Player slime = Picture("Slime", manager.stage).gameObject.AddComponent<A_Player>();
+        slime.startUvPos = new Vector2(5, 4);
+        manager.player = manager.playerComponent = slime;
+        manager.enemy = Prefab<Actor>("Knight");
+        Label("EnemyCount", canvas).gameObject.AddComponent<ScoreDraw>();
+        manager.arrow = Picture("Arrow", canvas).gameObject;
+        manager.arrow.SetActive(false);
+        manager.msgBox = Picture("MessageBox", canvas).gameObject;
+        manager.msg = Label("Message", manager.msgBox);
+        manager.colorMsg = Label("ColorMessage", manager.msgBox, "青: 攻撃の予告 / 赤: 攻撃").gameObject;
+        manager.colorMsg.SetActive(false);
+        manager.tutorialFinger = Picture("Finger", canvas).gameObject;
+        manager.tutorialFingerAnimator = manager.tutorialFinger.AddComponent<Animator>();
+        manager.tutorialFinger.SetActive(false);
+        manager.gameFinishedPanel = Label("Finished", canvas, "ステージクリア！").gameObject;
+        manager.gameFinishedPanel.SetActive(false);
+        Obj("TapArea", canvas).AddComponent<isTapped>().manager = manager.gameObject;
     }
 
     static void Maintenance()
@@ -352,6 +442,9 @@ public static class Scenes
         Host.SetMouse(true, true, false, at);
         Frame();
         Host.SetMouse(false, false, true, at + move);
+        // the event system hands a tap to the full-screen tap area
+        GameObject area = Find("TapArea");
+        if (((Vector2)move).magnitude < 50 && area != null && area.activeInHierarchy) Host.Click(area);
         Frame();
     }
 

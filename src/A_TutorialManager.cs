@@ -326,9 +326,7 @@ public class A_TutorialManager : MonoBehaviour
                     EnemyInstantiate(enemy[2], 2, DIR.LEFT, ACTORTYPE.ARCHER);
                     break;
                 case 5:
-                    // The ninja is given 302 as its lane, and EnemyInstantiate uses that same
-                    // value for both x and y of its position.
-                    EnemyInstantiate(enemy[5], 302, DIR.DOWN, ACTORTYPE.NINJA);
+                    EnemyInstantiate(enemy[5], 3, DIR.DOWN, ACTORTYPE.NINJA);
                     break;
                 default:
                     break;

@@ -53,18 +53,22 @@ public enum ACTORTYPE
 // 生存状態
 public enum NORMALSTATUS
 {
+	NORMAL,
 	DEAD,
 }
 
-// 移動状態
+// 移動状態 (登場中, 行動中, 退場中)
 public enum MOVESTATUS
 {
+	ENTERWORK,
+	WORK,
 	EXITWORK,
 }
 
 // 攻撃状態
 public enum ATTACKSTATUS
 {
+	NONE,
 	CHARGE,
 	ATTACK,
 }

@@ -7,10 +7,7 @@ public class StoryTests : World
     [Fact]
     public void TheStoryShowsALineATapChangesMusicAtTheLastLineAndOpensTheStage()
     {
-        Load("Story");
-        SystemManagerSingleton.stageNo = 1;
-        Application.LoadLevel("Story");
-        Scenes.Run(0.1f);
+        Load("Story", 1);
         Assert.False(Scenes.Find("MessageBox").activeSelf);
         Scenes.Run(3);
         Assert.True(Scenes.Find("MessageBox").activeSelf);

@@ -28,10 +28,10 @@ public abstract class World : IDisposable
     }
 
     /// <summary>Loads a scene with the select state back at its start.</summary>
-    protected static void Load(string scene)
+    protected static void Load(string scene, int stageNo = 0)
     {
         SystemManagerSingleton.clearCount = 0;
-        SystemManagerSingleton.stageNo = 0;
+        SystemManagerSingleton.stageNo = stageNo;
         SystemManagerSingleton.stageId = 0;
         SystemManagerSingleton.hardFlg = false;
         SystemManagerSingleton.pauseFlg = false;
