@@ -22,7 +22,12 @@ public abstract class World : IDisposable
             Scenes.Register();
             Scenes.BuildPersistent();
             Host.Start("first_scene");
-            Scenes.Frame();
+            // the start's sign-up finds no server
+            for (int i = 0; i < 100 && SystemManagerSingleton.err == null; i++)
+            {
+                Scenes.Frame();
+                System.Threading.Thread.Sleep(20);
+            }
         }
         Host.errors.Clear();
     }
