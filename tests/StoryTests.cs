@@ -14,6 +14,8 @@ public class StoryTests : World
         Assert.Equal("魔女", Get<Text>("CharName").text);
         Assert.Equal(TextAnchor.UpperLeft, Get<Text>("Message").alignment);
 
+        // the music player drops a track started within 10 ms of the last
+        System.Threading.Thread.Sleep(20);
         Scenes.Click("TapArea");
         Scenes.Run(0.1f);
         Assert.Equal("勇者", Get<Text>("CharName").text);
