@@ -23,6 +23,7 @@ public static class StoryText
         for (int s = 0; s < lines.Length; s++)
         {
             stories[s] = new StoryManager.MessageList { messagelist = new StoryManager.Message[lines[s].Length] };
+            Sprite picture = new Sprite("story" + s), endPicture = new Sprite("story" + s + "_end");
             for (int i = 0; i < lines[s].Length; i++)
             {
                 string[] line = lines[s][i].Split('|');
@@ -32,7 +33,7 @@ public static class StoryText
                     chara = line[0],
                     text = line[1],
                     // the last line of each story has its own picture and music
-                    image = new Sprite(last ? "story" + s + "_end" : "story" + s),
+                    image = last ? endPicture : picture,
                     se = SEID.se_NONE,
                     bgm = last ? (BGMID)7 : (BGMID)5,
                     delayTime = 1,
