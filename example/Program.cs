@@ -24,7 +24,7 @@ public static class Program
             {
                 if (!Command(words)) return;
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is TargetInvocationException || e is IndexOutOfRangeException)
+            catch (Exception e)
             {
                 Console.WriteLine("? " + (e.InnerException ?? e).Message);
             }

@@ -208,7 +208,7 @@ public class StoryManager : MonoBehaviour,TapAreaInterface
                     StartCoroutine("loadBGMAfter");
                 }
 
-
+                
                 storyStatus++;
             }
             tapped = false;

@@ -200,10 +200,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         public void SetParent(Transform newParent)
         {
             if (parentTransform != null) parentTransform.children.Remove(this);
@@ -212,8 +208,6 @@ namespace UnityEngine
             if (newParent != null) newParent.children.Add(this);
             else if (!go.destroyed) Host.roots.Add(go);
         }
-
-        public void SetParent(Transform newParent, bool worldPositionStays) { SetParent(newParent); }
 
         IList Siblings()
         {
@@ -288,8 +282,6 @@ namespace UnityEngine
             object[] args = method.GetParameters().Length == 0 ? null : new[] { value };
             return StartCoroutine((IEnumerator)method.Invoke(this, args));
         }
-
-        public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
 
         public void Invoke(string methodName, float time) { Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time)); }
     }
