@@ -18,10 +18,9 @@ public class A_Player_Tutorial : A_Player
                 ivyFlg = false;
             }
         }
-        // ツタを離れたら捕まりなおす.
+        // ツタを離れたら捕まりなおし, ツタに乗ったら数えなおす.
         if (onIvy && !ivy) {
             ivyFlg = true;
-            ivyCount = SystemManagerSingleton.defaultIvyCount;
         }
         if (ivy && !onIvy) {
             ivyCount = SystemManagerSingleton.defaultIvyCount;
