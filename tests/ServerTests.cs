@@ -31,17 +31,6 @@ public class ServerTests : World
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
     }
 
-    /// <summary>Runs frames at a phone's pace until the condition holds, for at most five seconds.</summary>
-    static void RunUntil(Func<bool> condition)
-    {
-        for (int i = 0; i < 250 && !condition(); i++)
-        {
-            Scenes.Frame();
-            System.Threading.Thread.Sleep(20);
-        }
-        Assert.True(condition());
-    }
-
     static void Resume()
     {
         SystemManagerSingleton.err = null;

@@ -23,13 +23,20 @@ public abstract class World : IDisposable
             Scenes.BuildPersistent();
             Host.Start("first_scene");
             // the start's sign-up finds no server
-            for (int i = 0; i < 100 && SystemManagerSingleton.err == null; i++)
-            {
-                Scenes.Frame();
-                System.Threading.Thread.Sleep(20);
-            }
+            RunUntil(() => SystemManagerSingleton.err != null);
         }
         Host.errors.Clear();
+    }
+
+    /// <summary>Runs frames at a phone's pace until the condition holds, for at most five seconds.</summary>
+    protected static void RunUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 250 && !condition(); i++)
+        {
+            Scenes.Frame();
+            System.Threading.Thread.Sleep(20);
+        }
+        Assert.True(condition());
     }
 
     /// <summary>Loads a scene with the select state back at its start.</summary>
