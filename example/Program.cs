@@ -39,6 +39,7 @@ public static class Program
             case "wait": Scenes.Run(float.Parse(w[1])); return true;
             case "click": Scenes.Click(w[1], w.ElementAtOrDefault(2), w.ElementAtOrDefault(3)); break;
             case "tap": Scenes.Touch(new Vector3(0, 0, 0), w.Length > 2 ? new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0) : (Vector3?)null); return true;
+            case "hold": Scenes.Touch(new Vector3(0, 0, 0), w.Length > 3 ? new Vector3(float.Parse(w[2]), float.Parse(w[3]), 0) : (Vector3?)null, float.Parse(w[1])); return true;
             case "swipe":
                 int dir = Array.IndexOf(new[] { "up", "down", "left", "right" }, w[1]);
                 Scenes.Touch(new[] { new Vector3(0, 100, 0), new Vector3(0, -100, 0), new Vector3(-100, 0, 0), new Vector3(100, 0, 0) }[dir]);
@@ -50,7 +51,8 @@ public static class Program
             case "deactivate": Scenes.Find(w[1]).SetActive(false); break;
             case "set":
                 int dot = w[1].LastIndexOf('.');
-                FieldInfo field = typeof(SystemManagerSingleton).Assembly.GetType(w[1].Substring(0, dot)).GetField(w[1].Substring(dot + 1));
+                string type = w[1].Substring(0, dot);
+                FieldInfo field = (typeof(SystemManagerSingleton).Assembly.GetType(type) ?? typeof(Host).Assembly.GetType(type)).GetField(w[1].Substring(dot + 1));
                 field.SetValue(null, Scenes.Convert(w[2], field.FieldType));
                 break;
             case "show": Show(); return true;
@@ -77,6 +79,12 @@ public static class Program
             if (sprite != null) line += " [" + sprite.color + "]";
             Button button = go.GetComponent<Button>();
             if (button != null) line += button.interactable ? " (interactable)" : " (not interactable)";
+            ParticleSystem particles = go.GetComponent<ParticleSystem>();
+            if (particles != null) line += " (" + (particles.enableEmission ? "emitting" : "not emitting") + " at " + go.transform.position + ")";
+            foreach (AudioSource source in go.GetComponents<AudioSource>().Where(s => s.isPlaying))
+            {
+                line += " [plays " + source.clip.name + " volume " + source.volume.ToString("0.00") + (AudioListener.volume == 0 ? ", muted" : "") + "]";
+            }
             Animator anim = go.GetComponent<Animator>();
             if (anim != null && anim.currentState != string.Empty) line += " <" + anim.currentState + ">";
             Vector2 at = ((RectTransform)go.transform).anchoredPosition;

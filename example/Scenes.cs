@@ -56,6 +56,17 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A button whose onClick calls the method of its own script.</summary>
+    static Component ScriptButton(Type script, GameObject parent, string method = "Click", string name = null)
+    {
+        GameObject go = ButtonObj(name ?? script.Name, parent);
+        Component c = go.AddComponent(script);
+        onClick[go] = (Action)Delegate.CreateDelegate(typeof(Action), c, method);
+        return c;
+    }
+
+    static void MoveScene(string scene) { SingletonMonoBehaviour<CurtainManagerSingleton>.Instance.MoveScene(scene); }
+
     static Sprite[] Sprites(string name, int count) { return Enumerable.Range(0, count).Select(i => new Sprite(name + i)).ToArray(); }
 
     static void Keep(Component c) { UnityEngine.Object.DontDestroyOnLoad(c); }
@@ -150,19 +161,20 @@ public static class Scenes
         Picture("UISlime", canvas).gameObject.AddComponent<UISlime>()._parent = logo.transform;
         canvas.AddComponent<TitleME>();
         Obj("Banner").AddComponent<ZucksAdStartShowBanner>();
-        ButtonObj("StartButton", canvas, () => SingletonMonoBehaviour<CurtainManagerSingleton>.Instance.MoveScene("StageSelect"))
+        ButtonObj("StartButton", canvas, () => MoveScene("StageSelect"))
             .AddComponent<StartButton>();
 
         GameObject debug = Obj("DebugPanel", canvas);
         debug.AddComponent<DEBUG_Display>();
         foreach (Type t in new[] { typeof(DEBUG_BackToTitle), typeof(DEBUG_DeleteUserID), typeof(DEBUG_DelteOmotenashiID), typeof(DEBUG_FlickReverse),
-            typeof(DEBUG_IncrementClearCount), typeof(DEBUG_KamTest), typeof(DEBUG_Record), typeof(DEBUG_Share), typeof(DEBUG_SkipTutorial),
-            typeof(DEBUG_Stop), typeof(DEBUG_TutorialAButton), typeof(DebugButton) })
+            typeof(DEBUG_IncrementClearCount), typeof(DEBUG_KamTest), typeof(DEBUG_Record), typeof(DEBUG_Share), typeof(DEBUG_Stop) })
         {
-            ButtonObj(t.Name, debug).AddComponent(t);
+            ScriptButton(t, debug);
         }
-        ButtonObj("DEBUG_NORMALHARD", debug).AddComponent<DEBUG_NORMALHARD>().text = Label("NormalHardText", debug);
-        ButtonObj("DEBUG_PaladinOnOff", debug).AddComponent<DEBUG_PaladinOnOff>().text = Label("PaladinText", debug);
+        ScriptButton(typeof(DEBUG_TutorialAButton), debug, "TEST_NormalButtonClick", "TEST_NormalButton");
+        ScriptButton(typeof(DEBUG_TutorialAButton), debug, "TEST_ReverseButtonClick", "TEST_ReverseButton");
+        ((DEBUG_NORMALHARD)ScriptButton(typeof(DEBUG_NORMALHARD), debug)).text = Label("NormalHardText", debug);
+        ((DEBUG_PaladinOnOff)ScriptButton(typeof(DEBUG_PaladinOnOff), debug)).text = Label("PaladinText", debug);
         Obj("Back", debug).AddComponent<Back>();
     }
 
@@ -182,6 +194,7 @@ public static class Scenes
         select.imageComponent = Picture("StageImage", panel);
         select.image = Sprites("stage", 8);
         select.anim = PopUpAnimator(panel);
+        select.anim.SetEndEvent("HidePopUp", "OnDown");
         select._parent = popUpManager;
         select.sib = map;
         select.hardModeReleasePoint = 5000;
@@ -193,6 +206,7 @@ public static class Scenes
 
         ExtraLockedPanel locked = Obj("ExtraLockedPanel", canvas, false).AddComponent<ExtraLockedPanel>();
         locked.text = Label("ExtraLockedText", locked.gameObject);
+        ButtonObj("ExtraLockedClose", locked.gameObject, locked.CloseClick);
         GameObject switchButton = ButtonObj("SwitchButton", panel, () => select.modeSwitchButton.OnClick());
         select.switchModeButton = switchButton.GetComponent<Button>();
         select.modeSwitchButton = switchButton.AddComponent<NormalExtraSwitchButton>();
@@ -212,6 +226,7 @@ public static class Scenes
         ranking.rank3 = Label("Rank3", ranking.gameObject);
         ranking.globalRankText = Label("GlobalRankText", ranking.gameObject, "世界ランキング").gameObject;
         ranking.globalRank = Label("GlobalRank", ranking.gameObject);
+        ButtonObj("RankingClose", ranking.gameObject, ranking.RankingPanelCloseClick);
         ButtonObj("RankingButton", panel, () => ranking.RankingPanelOnClick());
 
         for (int side = 0; side < 2; side++)
@@ -222,6 +237,7 @@ public static class Scenes
             scroll.addPos = side == 0 ? 400 : -400;
         }
         Config(canvas);
+        ScriptButton(typeof(DebugButton), canvas, "OnClickDebugButton");
     }
 
     static void SelectButton(GameObject popup, int id)
@@ -249,16 +265,17 @@ public static class Scenes
         ConfigManager config = panel.AddComponent<ConfigManager>();
         PopUpAnimator(panel);
         config.tab = new[] { Obj("SoundTab", panel), Obj("MovieTab", panel, false) };
-        config.tabButton = new[] { Picture("TabButton1", panel), Picture("TabButton2", panel) };
+        config.tabButton = new[] { ButtonObj("TabButton1", panel, config.TabButton1Click).GetComponent<Image>(),
+            ButtonObj("TabButton2", panel, config.TabButton2Click).GetComponent<Image>() };
         config.tabImage = Sprites("tab", 2);
-        config.flickButton = Picture("FlickButton", config.tab[0]);
+        config.flickButton = ButtonObj("FlickButton", config.tab[0], config.FlickButtonClick).GetComponent<Image>();
         config.flickImage = new[] { new Sprite("flickNormal"), new Sprite("flickReverse") };
         config.cover = Obj("Cover", canvas);
         ButtonObj("ConfigButton", canvas, config.SetUp);
         ButtonObj("ConfigClose", panel, config.SetDown);
 
         MicConfig mic = config.tab[1].AddComponent<MicConfig>();
-        GameObject micButton = ButtonObj("MicButton", config.tab[1]);
+        GameObject micButton = ButtonObj("MicButton", config.tab[1], mic.Click);
         mic.micButton = micButton.GetComponent<Button>();
         mic.micButtonImage = micButton.GetComponent<Image>();
         mic.on = new Sprite("micOn");
@@ -354,7 +371,12 @@ public static class Scenes
                 manager.tutorialText2TextRect = (RectTransform)text.transform;
             }
         }
-        if (!stage) return;
+        ScriptButton(typeof(DEBUG_SkipTutorial), canvas);
+        if (!stage)
+        {
+            ButtonObj("NextButton", canvas, () => MoveScene("TutorialC"));
+            return;
+        }
 
         Obj("Interstitial").AddComponent<ZucksAdStartShowInterstitial>();
         GameObject result = Obj("Result", canvas, false);
@@ -407,6 +429,8 @@ public static class Scenes
         manager.tutorialFinger.SetActive(false);
         manager.gameFinishedPanel = Label("Finished", canvas, "ステージクリア！").gameObject;
         manager.gameFinishedPanel.SetActive(false);
+        ButtonObj("StageSelectButton", manager.gameFinishedPanel, () => MoveScene("StageSelect"));
+        ScriptButton(typeof(DEBUG_SkipTutorial), canvas);
         Obj("TapArea", canvas).AddComponent<isTapped>().manager = manager.gameObject;
     }
 
@@ -435,12 +459,13 @@ public static class Scenes
     /// <summary>The scene object of that name, active or not.</summary>
     public static GameObject Find(string name) { return Host.SceneObjects().FirstOrDefault(go => go.name == name); }
 
-    /// <summary>A touch that goes down and comes up again, moved by the given distance; at the screen's centre unless told.</summary>
-    public static void Touch(Vector3 move, Vector3? start = null)
+    /// <summary>A touch that goes down, is held for the given time and comes up again, moved by the given distance; at the screen's centre unless told.</summary>
+    public static void Touch(Vector3 move, Vector3? start = null, float hold = 0)
     {
         Vector3 at = start ?? new Vector3(Screen.width / 2, Screen.height / 2, 0);
         Host.SetMouse(true, true, false, at);
         Frame();
+        if (hold > 0) Run(hold);
         Host.SetMouse(false, false, true, at + move);
         // the event system hands a tap to the full-screen tap area
         GameObject area = Find("TapArea");
@@ -448,14 +473,14 @@ public static class Scenes
         Frame();
     }
 
-    /// <summary>Clicks a button as the event system does, then METHOD on its components, or what its onClick calls.</summary>
+    /// <summary>Clicks a button as the event system does, then, where it is interactable, METHOD on its components, or what its onClick calls.</summary>
     public static void Click(string name, string method = null, string arg = null)
     {
         GameObject go = Find(name);
         if (go == null || !go.activeInHierarchy) throw new ArgumentException("no active object " + name);
+        Host.Click(go);
         Button button = go.GetComponent<Button>();
         if (button != null && !button.interactable) return;
-        Host.Click(go);
         if (method == null)
         {
             if (onClick.TryGetValue(go, out Action action)) action();

@@ -50,17 +50,18 @@ public class AttackManager : MonoBehaviour
         }
     }
 
+    // 攻撃が終わったパネルは次の時間で消す. 攻撃を終えた敵が去り始めても, 赤いマスはその時間のあいだ残る.
     public void SetTimer(float timer)
     {
-        this.timer = timer;
         for (int i = panels.Count - 1; i >= 0; i--) {
-            if (timer >= panels[i].flashEnd) {
+            if (this.timer >= panels[i].flashEnd) {
                 Destroy(panels[i].obj);
                 panels.RemoveAt(i);
                 continue;
             }
             panels[i].obj.GetComponent<Image>().color = timer >= panels[i].flashStart ? FLASH_COLOR : WAIT_COLOR;
         }
+        this.timer = timer;
     }
 
     public float GetTimer()

@@ -46,7 +46,7 @@ public class ServerTests : World
         Assert.Contains("\"ID: " + id.Substring(0, 3) + " " + id.Substring(3, 3) + " " + id.Substring(6) + "\"", first);
         Assert.Contains("\"user_id\":\"" + id + "\"", File.ReadAllText(Path.Combine(data, "savedata.json")));
 
-        string second = ExampleRun.Run(data, url, "wait 1", "activate DebugPanel", "click DEBUG_DeleteUserID Click");
+        string second = ExampleRun.Run(data, url, "wait 1", "activate DebugPanel", "click DEBUG_DeleteUserID");
         Assert.Contains("game/status_check", second);
         Assert.DoesNotContain("user/sign_up", second);
 

@@ -16,6 +16,12 @@ public class StageSelectTests : World
         Assert.Equal("1-4", Get<Text>("SelectId4Text").text);
         Assert.False(Get<Button>("SelectId5").interactable);
         Assert.Equal("lockedButton0", Get<Image>("SelectId5").sprite.name);
+        // a locked button still takes the touch lock, so the others wait until it is released
+        Scenes.Click("SelectId5");
+        Scenes.Frame();
+        Assert.False(Get<Button>("SelectId4").interactable);
+        Scenes.Run(0.4f);
+        Assert.True(Get<Button>("SelectId4").interactable);
         Assert.True(Scenes.Find("SelectId3Clear").activeSelf);
         Assert.False(Scenes.Find("SelectId4Clear").activeSelf);
         Assert.False(Get<Button>("SelectEndless").interactable);
@@ -44,7 +50,7 @@ public class StageSelectTests : World
     }
 
     [Fact]
-    public void TheStageIconsPickTheStageAndThePanelShowsTheModeSwitchAfter48Clears()
+    public void TheStageIconsPickTheStageAndThePanelReopensAfterAClose()
     {
         Load("StageSelect");
         Scenes.Click("StageIcon3");
@@ -57,20 +63,25 @@ public class StageSelectTests : World
 
         Scenes.Click("ClosePanel");
         Assert.Equal("HidePopUp", Get<Animator>("SelectPanel").currentState);
-        Scenes.Click("SelectPanel", "OnDown");
-        SystemManagerSingleton.clearCount = 48;
+        Scenes.Run(1.1f);
+        Assert.False(Scenes.Find("Popup").activeSelf);
+        Scenes.Click("DebugButton");
         Scenes.Click("StageIcon3");
         Assert.True(Scenes.Find("SwitchButton").activeSelf);
         Scenes.Click("SwitchButton");
         Assert.False(SystemManagerSingleton.hardFlg);
         Assert.Equal("現在のスコア：0", Get<Text>("ExtraLockedText").text);
-        Scenes.Click("ExtraLockedPanel", "CloseClick");
+        Scenes.Click("ExtraLockedClose");
 
         SaveDataManager.SetString("Ranking2", "5000,10,1");
         Scenes.Click("StageIcon3");
         Scenes.Click("SwitchButton");
         Assert.True(SystemManagerSingleton.hardFlg);
         Assert.False(Scenes.Find("ExtraLockedPanel").activeSelf);
+        Scenes.Run(0.1f);
+        Scenes.Click("SelectId1");
+        Scenes.Run(1.2f);
+        Assert.Equal("Stage", Application.loadedLevelName);
     }
 
     [Fact]
@@ -86,7 +97,8 @@ public class StageSelectTests : World
         Assert.Equal("1位", Get<Text>("GlobalRank").text);
         Assert.True(Scenes.Find("GlobalRankText").activeSelf);
 
-        Scenes.Click("RankingPanel", "RankingPanelCloseClick");
+        Scenes.Click("RankingClose");
+        Assert.False(Scenes.Find("RankingPanel").activeSelf);
         Scenes.Click("StageIcon4");
         Scenes.Click("RankingButton");
         Assert.Equal("0", Get<Text>("Rank1").text);
@@ -124,12 +136,12 @@ public class StageSelectTests : World
         Scenes.Click("ConfigButton");
         Scenes.Run(1.1f);
         Assert.True(Scenes.Find("Cover").activeSelf);
-        Scenes.Click("ConfigPanel", "FlickButtonClick");
+        Scenes.Click("FlickButton");
         Scenes.Run(0.1f);
         Assert.True(SaveDataManager.GetBool("isSwipeReverse", false));
         Assert.Equal("flickReverse", Get<Image>("FlickButton").sprite.name);
 
-        Scenes.Click("ConfigPanel", "TabButton2Click");
+        Scenes.Click("TabButton2");
         Assert.True(Scenes.Find("MovieTab").activeSelf);
         Assert.False(Scenes.Find("SoundTab").activeSelf);
         Scenes.Click("ConfigClose");
@@ -137,14 +149,14 @@ public class StageSelectTests : World
         Assert.True(Scenes.Find("SoundTab").activeSelf);
         Assert.False(Scenes.Find("Cover").activeSelf);
         Assert.Equal("HidePopUp", Get<Animator>("ConfigPanel").currentState);
-        Scenes.Click("ConfigPanel", "FlickButtonClick");
+        Scenes.Click("FlickButton");
     }
 
     [Fact]
     public void TheSwipeSettingIsReadBackAtTheNextStart()
     {
         string data = ExampleRun.NewDataDir();
-        ExampleRun.Run(data, "http://127.0.0.1:9/", "load StageSelect", "wait 0.1", "click ConfigPanel FlickButtonClick");
+        ExampleRun.Run(data, "http://127.0.0.1:9/", "load StageSelect", "wait 0.1", "click ConfigButton", "click FlickButton");
         string output = ExampleRun.Run(data, "http://127.0.0.1:9/", "load StageSelect", "wait 0.1", "show");
         Assert.Contains("FlickButton [flickReverse", output);
     }
@@ -154,7 +166,7 @@ public class StageSelectTests : World
     {
         Load("StageSelect");
         Scenes.Click("ConfigButton");
-        Scenes.Click("ConfigPanel", "TabButton2Click");
+        Scenes.Click("TabButton2");
         Scenes.Click("MovieButton");
         Scenes.Click("MovieOnOffButton");
         Scenes.Run(0.1f);
@@ -167,7 +179,7 @@ public class StageSelectTests : World
         Assert.Equal("recOff", Get<Image>("MovieOnOffButton").sprite.name);
 
         bool mic = LobiManager.MicEnable;
-        Scenes.Click("MovieTab", "Click");
+        Scenes.Click("MicButton");
         Scenes.Run(0.1f);
         Assert.Equal(mic ? "現在、マイクはOFFになっています。" : "現在、マイクはONになっています。", Get<Text>("MicStatus").text);
     }

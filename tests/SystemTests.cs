@@ -43,6 +43,16 @@ public class SystemTests : World
     }
 
     [Fact]
+    public void OnlyTheIPhoneSendsTheAdConversionOnResumeAndAHeldTouchLeavesATrail()
+    {
+        string output = ExampleRun.Run(ExampleRun.NewDataDir(), "http://127.0.0.1:9/", "resume", "set UnityEngine.Application.platform IPhonePlayer",
+            "resume", "hold 0.5 100 200", "show");
+        Assert.InRange(output.IndexOf("[ad] conversion"), output.IndexOf("> set"), output.Length);
+        Assert.Contains("[particles] emitting at (100.0, 200.0, 100.0)", output);
+        Assert.Contains("ParticleSortingLayer (not emitting at (100.0, 200.0, 100.0))", output);
+    }
+
+    [Fact]
     public void OmotePluginReachesTheSdkThroughTheJavaBridge()
     {
         Assert.Equal(0, OmotePlugin.getAdHeight());
@@ -56,7 +66,7 @@ public class SystemTests : World
         Scenes.Run(0.1f);
         Load("Title");
         Scenes.Find("DebugPanel").SetActive(true);
-        Scenes.Click("DEBUG_DelteOmotenashiID", "Click");
+        Scenes.Click("DEBUG_DelteOmotenashiID");
         Assert.Equal("", OmotePlugin.getInstallIdLocal());
         Assert.NotEqual(id, OmotePlugin.getInstallId());
 

@@ -45,7 +45,9 @@ public class TutorialTests : World
         Scenes.Run(1.3f);
         Assert.All(Panels(), p => Assert.Equal(AttackManager.FLASH_COLOR, p.color));
         Scenes.Run(0.6f);
-        Assert.Empty(Panels());
+        Assert.Equal("赤く光っている範囲が攻撃されました。\n", Get<Text>("Message").text);
+        Assert.Equal(6, Panels().Count);
+        Assert.All(Panels(), p => Assert.Equal(AttackManager.FLASH_COLOR, p.color));
         Assert.Equal("1体", Get<Text>("EnemyCount").text);
         Assert.Equal(MOVESTATUS.EXITWORK, Get<Actor>("Knight(Clone)").GetMoveStatus());
         for (int i = 0; i < 3; i++) Tap();
@@ -69,6 +71,33 @@ public class TutorialTests : World
         Assert.Equal(1, SystemManagerSingleton.clearCount);
         Assert.Equal(1, SaveDataManager.GetInt("clearCount", 0));
         Assert.False(SystemManagerSingleton.playerPauseFlag);
+    }
+
+    [Fact]
+    public void ANewSaveGoesThroughStoryZeroAndBothLessonsToStageOneTwo()
+    {
+        SaveDataManager.SetInt("clearCount", 0);
+        Load("StageSelect");
+        Scenes.Click("StageIcon1");
+        Scenes.Run(0.1f);
+        Scenes.Click("SelectId1");
+        RunUntil(() => Application.loadedLevelName == "Story");
+        for (int i = 0; i < 20 && Application.loadedLevelName == "Story"; i++) Tap();
+        RunUntil(() => Application.loadedLevelName == "TutorialA" && !CurtainManagerSingleton.isMoving());
+
+        Scenes.Click("NextButton");
+        RunUntil(() => Application.loadedLevelName == "TutorialC" && !CurtainManagerSingleton.isMoving());
+        for (int i = 0; i < 60 && !Scenes.Find("Finished").activeSelf; i++)
+        {
+            Tap();
+            Scenes.Touch(new Vector3(100, 0, 0));
+        }
+        Scenes.Click("StageSelectButton");
+        RunUntil(() => Application.loadedLevelName == "StageSelect" && !CurtainManagerSingleton.isMoving());
+        Scenes.Click("StageIcon1");
+        Scenes.Run(0.1f);
+        Assert.True(Get<Button>("SelectId2").interactable);
+        Assert.False(Get<Button>("SelectId3").interactable);
     }
 
     static Actor Enemy(string name) { return Get<Actor>(name + "(Clone)"); }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's built-in components and assets (UI Text, Image and Button, Sprite, AudioClip,
-// Animator, AudioSource, AudioListener, Camera, Renderer, SpriteRenderer, ParticleSystem) and the event
-// system's pointer handlers: plain replacements that keep the state the scripts set and read, and print
-// what sounds. Nothing is drawn or played. Not the Unity engine.
+// Animator with its clips' end events, AudioSource, AudioListener, Camera, Renderer, SpriteRenderer,
+// ParticleSystem) and the event system's pointer handlers: plain replacements that keep the state the
+// scripts set and read, and print what sounds and where particles are emitted. Nothing is drawn or
+// played. Not the Unity engine.
 using System;
 using System.Collections.Generic;
 
@@ -44,8 +45,11 @@ namespace UnityEngine
         /// <summary>The controller's transitions, which the host sets: the state that a bool parameter's value selects.</summary>
         [SerializeField] Dictionary<string, string> boolStates = new Dictionary<string, string>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        /// <summary>The clips' animation events, which the host sets: the method sent to the object's components when a state's clip ends.</summary>
+        [SerializeField] Dictionary<string, string> endEvents = new Dictionary<string, string>();
         [SerializeField] string state = string.Empty;
         float enteredAt;
+        bool ended;
 
         public static int StringToHash(string name)
         {
@@ -59,6 +63,16 @@ namespace UnityEngine
 
         public void SetBoolState(string parameter, bool value, string stateName) { boolStates[parameter + "=" + value] = stateName; }
 
+        public void SetEndEvent(string stateName, string method) { endEvents[stateName] = method; }
+
+        /// <summary>The end event of the state's clip, once, when the clip has reached its end.</summary>
+        internal string TakeEndEvent()
+        {
+            if (ended || Time.time - enteredAt < 1 || !endEvents.TryGetValue(state, out string method)) return null;
+            ended = true;
+            return method;
+        }
+
         public void Play(int stateNameHash)
         {
             if (names[stateNameHash] != state) Play(stateNameHash, 0, 0);
@@ -68,6 +82,7 @@ namespace UnityEngine
         {
             state = names[stateNameHash];
             enteredAt = Time.time - normalizedTime;
+            ended = false;
         }
 
         public void SetBool(string name, bool value)
@@ -131,7 +146,18 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool enableEmission = true;
+        bool emission;
+
+        /// <summary>Off until a script turns it on; printed when it changes, with where the system is.</summary>
+        public bool enableEmission
+        {
+            get { return emission; }
+            set
+            {
+                if (value != emission) Console.WriteLine("[particles] " + (value ? "emitting at " + transform.position : "stopped"));
+                emission = value;
+            }
+        }
     }
 }
 

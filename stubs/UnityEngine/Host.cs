@@ -97,6 +97,11 @@ namespace UnityEngine
             }
             Time.deltaTime = seconds;
             SendAll(live, "Update");
+            foreach (Animator anim in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Animator>()).ToList())
+            {
+                string method = anim.enabled ? anim.TakeEndEvent() : null;
+                if (method != null) SendAll(anim.go.components.OfType<MonoBehaviour>().ToList(), method);
+            }
             RunCoroutines();
             foreach (Invocation inv in invokes.Where(i => i.time <= Time.time).ToList())
             {
