@@ -85,5 +85,5 @@ public enum SEID
 public enum BGMID
 {
 	bgm_none = -1,
-	bgm_GAME_CLEAR = 3,
+	bgm_GAME_CLEAR = 0,
 }

@@ -82,7 +82,12 @@ public class TutorialTests : World
         Scenes.Run(0.1f);
         Scenes.Click("SelectId1");
         RunUntil(() => Application.loadedLevelName == "Story");
-        for (int i = 0; i < 20 && Application.loadedLevelName == "Story"; i++) Tap();
+        // the music player drops a track started within 10 ms of the last
+        for (int i = 0; i < 20 && Application.loadedLevelName == "Story"; i++)
+        {
+            Tap();
+            System.Threading.Thread.Sleep(20);
+        }
         RunUntil(() => Application.loadedLevelName == "TutorialA" && !CurtainManagerSingleton.isMoving());
 
         Scenes.Click("NextButton");
@@ -94,6 +99,7 @@ public class TutorialTests : World
         }
         Scenes.Click("StageSelectButton");
         RunUntil(() => Application.loadedLevelName == "StageSelect" && !CurtainManagerSingleton.isMoving());
+        Assert.Equal(new[] { "bgm_2" }, SingletonMonoBehaviour<SoundPlayer>.Instance.gameObject.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
         Scenes.Click("StageIcon1");
         Scenes.Run(0.1f);
         Assert.True(Get<Button>("SelectId2").interactable);
