@@ -41,16 +41,16 @@ public class ServerTests : World
     public void AFirstStartSignsUpALaterOneChecksTheStatusAndADeletedIdIsGivenBack()
     {
         string data = ExampleRun.NewDataDir();
-        string first = ExampleRun.Run(data, url, "wait 1", "show");
+        string first = ExampleRun.Run(data, url, "wait 2", "show");
         string id = Regex.Match(first, "\"result_code\":\"0\",\"user_id\":\"(\\d{9})\"").Groups[1].Value;
         Assert.Contains("\"ID: " + id.Substring(0, 3) + " " + id.Substring(3, 3) + " " + id.Substring(6) + "\"", first);
         Assert.Contains("\"user_id\":\"" + id + "\"", File.ReadAllText(Path.Combine(data, "savedata.json")));
 
-        string second = ExampleRun.Run(data, url, "wait 1", "activate DebugPanel", "click DEBUG_DeleteUserID");
+        string second = ExampleRun.Run(data, url, "wait 2", "activate DebugPanel", "click DEBUG_DeleteUserID");
         Assert.Contains("game/status_check", second);
         Assert.DoesNotContain("user/sign_up", second);
 
-        string third = ExampleRun.Run(data, url, "wait 1", "show");
+        string third = ExampleRun.Run(data, url, "wait 2", "show");
         int given = third.IndexOf("answer {\"result_code\":\"1\",\"user_id\":\"" + id + "\"}");
         Assert.InRange(given, third.IndexOf("user/sign_up"), third.IndexOf("game/status_check"));
         Assert.Contains("answer {\"result_code\":\"0\"}", third.Substring(given));

@@ -77,6 +77,8 @@ public class TutorialTests : World
     public void ANewSaveGoesThroughStoryZeroAndBothLessonsToStageOneTwo()
     {
         SaveDataManager.SetInt("clearCount", 0);
+        // the tracks that earlier tests' scene jumps left playing
+        SingletonMonoBehaviour<SoundPlayer>.Instance.StopBGM();
         Load("StageSelect");
         Scenes.Click("StageIcon1");
         Scenes.Run(0.1f);
