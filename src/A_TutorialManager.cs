@@ -540,7 +540,7 @@ public class A_TutorialManager : MonoBehaviour
     }
 
     // 削除時に呼ばれる処理.
-    void Destroy()
+    void OnDestroy()
     {
         // 敵達をデストロイ
         if (enemys.Count > 0) {

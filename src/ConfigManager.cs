@@ -113,6 +113,7 @@ public class ConfigManager : MonoBehaviour {
 		anim.SetBool("isHide",true);
 
 		// Closing always resets to the first tab, so the panel reopens on it.
+		tabFlg = false;
 		tab[0].SetActive(true);
 		tabButton[0].GetComponent<Image>().sprite = tabImage[0];
 		tab[1].SetActive(false);

@@ -21,11 +21,10 @@ public class PushScheduler : MonoBehaviour {
 
             //24時間ごとに送信（48時間ごとの時は、AddHours(24)を48に、そして通知IDをそれぞれ１，２に変更する）
             string[] pushTexts;
-            // From 48 clears on, a random character from 0 to 8 is used; the epsilon keeps the
-            // cast below 9.
+            // From 48 clears on, a random character from 0 to 8 is used; the int form leaves 9 out.
             if (SystemManagerSingleton.clearCount >= 48)
             {
-                pushTexts = GetPushText((int)UnityEngine.Random.Range(0f, 9f - Mathf.Epsilon));
+                pushTexts = GetPushText(UnityEngine.Random.Range(0, 9));
             }
             else
             {

@@ -56,7 +56,7 @@ public class SlimeServerAPI : ServerAPI
 				OmotePlugin.SendSession();
 			}
 		}
-		else if (jsonList["result_code"].ToString().Equals("1"))
+		else if (jsonList != null && jsonList["result_code"].ToString().Equals("1"))
 		{
 			SaveDataManager.user_id = jsonList["user_id"].ToString();
 			SystemManagerSingleton.userID = jsonList["user_id"].ToString();
@@ -64,7 +64,7 @@ public class SlimeServerAPI : ServerAPI
 		}
 		else
 		{
-			// Any other result code keeps the raw response in SystemManagerSingleton.json.
+			// Any other result code, or no answer, keeps the raw response in SystemManagerSingleton.json.
 			SystemManagerSingleton.json = jsonList;
 		}
 	}

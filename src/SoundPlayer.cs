@@ -276,7 +276,8 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer> {
 			info.BGMsource.loop = loop;
 			info.BGMsource.Play();
 			
-			info.BGMFadeFlag = 2;
+			// With BGM off the track plays muted and does not fade up.
+			info.BGMFadeFlag = volume.IsBGMOn ? 2 : 0;
 			info.BGMFadeVol = vol;
 			// The fade starts from 0, so the rate is vol / time; example: vol 0.8 over 2 seconds
 			// rises 0.4 per second.
@@ -301,10 +302,11 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer> {
 			
 			BGMInfo info = BGMInfoDict[index];
 			info.BGMsource.loop = loop;
-			// No fade: the volume is set at once and playback starts after time seconds.
+			// No fade: the volume is set at once (0 with BGM off) and playback starts after time
+			// seconds.
 			info.BGMsource.PlayDelayed(time);
 			info.BGMFadeFlag = 0;
-			info.BGMsource.volume = vol;
+			info.BGMsource.volume = volume.IsBGMOn ? vol : 0;
 			info.BGMFadeVol = vol;
 			info.BGMFadeCoef = 1.0f;
 			BGMlastPlayedTime = System.DateTime.Now.Ticks / 10000;
@@ -369,6 +371,8 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer> {
 			info.BGMFadeFlag = (int)flag;
 			//ターゲットとなるボリュームを設定(暗転後の値が設定される)
 			info.BGMFadeVol = (flag == BgmFade.Out) ? 0 : volume.BGM;
+			// The last fade's speed is kept, its sign turned to the new direction.
+			info.BGMFadeCoef = (flag == BgmFade.Out) ? -Mathf.Abs(info.BGMFadeCoef) : Mathf.Abs(info.BGMFadeCoef);
 		}
 	}
 	
@@ -424,7 +428,8 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer> {
 				if(SElastPlayedTime[index] + 10 < System.DateTime.Now.Ticks / 10000)
 				{
 					SEsources[i].clip = SE[index];
-					SEsources[i].volume = seClip[index].GetComponent<AudioSource>().volume;
+					// The clip's own volume scaled by the volume passed in.
+					SEsources[i].volume = seClip[index].GetComponent<AudioSource>().volume * vol;
 	      			SEsources[i].Play();
 					SeFadeFlag[i] = 0;
 					SEFadeVol[i] = 0;

@@ -20,8 +20,27 @@ public class SystemTests : World
         Scenes.Run(0.6f);
         Assert.Equal(0f, menu.volume);
         Assert.False(menu.isPlaying);
+        // a fade out after a fade in
+        Thread.Sleep(20);
+        sound.PlayBGMFade(2, 0.5f);
+        Scenes.Run(0.6f);
+        sound.FadeBGM(2, SoundPlayer.BgmFade.Out);
+        Scenes.Run(0.6f);
+        Assert.Equal(0f, menu.volume);
+        Assert.False(menu.isPlaying);
+        // with BGM off a track starts muted
+        sound.TurnBGMOnOff();
+        Thread.Sleep(20);
+        sound.PlayBGMFade(2, 0.5f);
+        Scenes.Run(0.6f);
+        Assert.Equal(0f, menu.volume);
+        sound.PlayBGMDelay(2, 0);
+        Assert.Equal(0f, menu.volume);
+        sound.TurnBGMOnOff();
+        sound.StopBGM();
 
         Thread.Sleep(20);
+        Assert.Equal(0.7f, sound.gameObject.GetComponents<AudioSource>()[sound.PlaySE(5, 0.7f)].volume);
         Assert.NotEqual(-1, sound.PlaySE(3));
         Assert.Equal(-1, sound.PlaySE(3));
         Assert.NotEqual(-1, sound.PlaySE(4));

@@ -129,7 +129,7 @@ namespace UnityEngine
     {
         static readonly System.Random generator = new System.Random();
 
-        public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
+        public static int Range(int min, int max) { return generator.Next(min, max); }
     }
 
     public enum KeyCode { None, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
