@@ -24,11 +24,11 @@ public class DEBUG_SkipTutorial : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Plays SE 9, fades the BGM out over 0.4 s, and moves to StageSelect through the curtain.
+    /// Plays the decide sound, fades the BGM out over 0.4 s, and moves to StageSelect through the curtain.
     /// </summary>
     public void Click()
     {
-        SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE(9);
+        SingletonMonoBehaviour<SoundPlayer>.Instance.PlaySE((int)SEID.se_SYSTEM_DECIDE);
 		SingletonMonoBehaviour<SoundPlayer>.Instance.FadeBGMTime (SoundPlayer.BgmFade.Out,0.4f,0.0f);
         SingletonMonoBehaviour<CurtainManagerSingleton>.Instance.MoveScene("StageSelect");
     }
