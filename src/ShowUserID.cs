@@ -15,7 +15,7 @@ public class ShowUserID : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		string userid = (string)SaveDataManager.user_id;
+		string userid = SaveDataManager.user_id;
 		if( userid != string.Empty)
 		{
 			// Groups the ID as three blocks of three characters, so it needs at least nine

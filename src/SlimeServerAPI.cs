@@ -108,7 +108,7 @@ public class SlimeServerAPI : ServerAPI
 		SingletonMonoBehaviour<ServerManager>.Instance.Request(url, SaveDataManager.user_id, json,
 		                                                       delegate(IDictionary jsonlist) {
 			// The stored user ID is copied into the runtime state before completion handling.
-			SystemManagerSingleton.userID = (string)SaveDataManager.user_id;
+			SystemManagerSingleton.userID = SaveDataManager.user_id;
 			OnComplete(jsonlist);
 		},
 		new ServerManager.ResponseOnError(OnError)

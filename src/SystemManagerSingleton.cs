@@ -121,7 +121,7 @@ public class SystemManagerSingleton : SingletonMonoBehaviour<SystemManagerSingle
     public void Init()
     {
         // ゲームデータ
-        userID = (string)SaveDataManager.user_id;
+        userID = SaveDataManager.user_id;
 
         // The static flag makes this block run once per process, so later instances never spawn a
         // second InputManager or rebuild the tables.
@@ -132,7 +132,7 @@ public class SystemManagerSingleton : SingletonMonoBehaviour<SystemManagerSingle
             // Parenting under this persistent object keeps the InputManager alive across scene
             // loads.
             inputManager.transform.parent = transform;
-            inputManagerComponent = inputManager.GetComponent<InputManager>() as InputManager;
+            inputManagerComponent = inputManager.GetComponent<InputManager>();
 
             // ここで実績リストを初期化
             ActualListInitialize();

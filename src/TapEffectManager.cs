@@ -34,7 +34,7 @@ public class TapEffectManager : MonoBehaviour
 
     void Start()
     {
-        input = SystemManagerSingleton.inputManager.GetComponent<InputManager>() as InputManager; //InputManagerをキャッシュ
+        input = SystemManagerSingleton.inputManager.GetComponent<InputManager>(); //InputManagerをキャッシュ
     }
 
     void Update()
