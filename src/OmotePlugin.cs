@@ -124,8 +124,7 @@ public class OmotePlugin : MonoBehaviour
     public static int getAdHeight()
     {
         // Blocks until Java returns the height as an int.
-        int height = getJavaClass().CallStatic<int>("getAdHeight");
-        return height;
+        return getJavaClass().CallStatic<int>("getAdHeight");
     }
 
     //-------------------------------------------
@@ -176,8 +175,7 @@ public class OmotePlugin : MonoBehaviour
     // iOS          : x
     public static string getInstallId()
     {
-        string installId = getJavaClass().CallStatic<string>("getInstallId");
-        return installId;
+        return getJavaClass().CallStatic<string>("getInstallId");
     }
 
     //-------------------------------------------
@@ -189,8 +187,7 @@ public class OmotePlugin : MonoBehaviour
     // iOS          : x
     public static string getInstallIdLocal()
     {
-        string installIdLocal = getJavaClass().CallStatic<string>("getInstallIdLocal");
-        return installIdLocal;
+        return getJavaClass().CallStatic<string>("getInstallIdLocal");
     }
 
     //-------------------------------------------

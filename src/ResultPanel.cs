@@ -61,8 +61,7 @@ public class ResultPanel : MonoBehaviour {
         int[] ranks = new int[4];
         if (rankList != String.Empty)
         {
-            string[] splitList;
-            splitList = rankList.Split(new []{ ',' });
+            string[] splitList = rankList.Split(new []{ ',' });
 
             // The saved string holds exactly three comma-separated numbers, best first, written by
             // this method.

@@ -34,11 +34,10 @@ public class SlimeServerAPI : ServerAPI
 	{
 		// Result code "0" means a new registration succeeded; "1" means the user exists and goes
 		// on to a status check.
-		bool flg = jsonList != null && jsonList["result_code"].ToString().Equals("0");
 		//------------------------------------------
 		// jsonListを参照してresult_codeに応じた処理をする
 		//------------------------------------------
-		if (flg)
+		if (jsonList != null && jsonList["result_code"].ToString().Equals("0"))
 		{
 			SaveDataManager.user_id = jsonList["user_id"].ToString();
 			SystemManagerSingleton.userID = jsonList["user_id"].ToString();
