@@ -145,7 +145,7 @@ public class A_TutorialManager : MonoBehaviour
                 break;
             case 2:
                 // ツタを配置
-                StageGimickInstantiate(stageGimick[2], new Vector2(2, 5), DIR.NONE, GIMICKTYPE.IVY); ;
+                StageGimickInstantiate(stageGimick[2], new Vector2(2, 5), DIR.NONE, GIMICKTYPE.IVY);
                 // ギミックの説明文 (1個目)
                 tutorialText1Rect.anchoredPosition3D     = new Vector3(210, 140, 0);
                 tutorialText1Rect.sizeDelta              = new Vector2(380, 150);

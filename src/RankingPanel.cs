@@ -67,24 +67,24 @@ public class RankingPanel : MonoBehaviour {
 
 		// With no saved ranking all three entries stay 0; a saved list must hold at least three
 		// values.
-		int[] hoge = new int[4];
+		int[] ranks = new int[4];
 
 		if (str != string.Empty) {
 
 			string[] strArr = str.Split(","[0]);
 
-			hoge[0] = int.Parse( strArr[0]);
-			hoge[1] = int.Parse( strArr[1]);
-			hoge[2] = int.Parse( strArr[2]);
+			ranks[0] = int.Parse( strArr[0]);
+			ranks[1] = int.Parse( strArr[1]);
+			ranks[2] = int.Parse( strArr[2]);
 		
 		
 		}else {
 			//初期値。
 		}
 
-		rank1.text = hoge[0].ToString();
-		rank2.text = hoge[1].ToString();
-		rank3.text = hoge[2].ToString();
+		rank1.text = ranks[0].ToString();
+		rank2.text = ranks[1].ToString();
+		rank3.text = ranks[2].ToString();
 
 
 

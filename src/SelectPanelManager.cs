@@ -101,14 +101,14 @@ public class SelectPanelManager : MonoBehaviour {
 		//ノーマルorエクストラ設定ボタンの表示制御
 		string str = Garvevik.SaveDataManager.GetString("Ranking" + SystemManagerSingleton.stageNo.ToString(), string.Empty);
 
-		int[] hoge = new int[4];
+		int[] ranks = new int[4];
 
 		if (str != string.Empty) {
 			
 			string[] strArr = str.Split(","[0]);
-			hoge[0] = int.Parse( strArr[0]);
-			hoge[1] = int.Parse( strArr[1]);
-			hoge[2] = int.Parse( strArr[2]);
+			ranks[0] = int.Parse( strArr[0]);
+			ranks[1] = int.Parse( strArr[1]);
+			ranks[2] = int.Parse( strArr[2]);
 			
 		}else {
 			//初期値。
@@ -119,7 +119,7 @@ public class SelectPanelManager : MonoBehaviour {
 				switchModeButton.gameObject.SetActive(true);
 
 				//ハードモードが解放されている
-				if(hoge[0] >= hardModeReleasePoint){
+				if(ranks[0] >= hardModeReleasePoint){
 					modeSwitchButton.isExtraEnabled = true;
 
 				}else{//解放されていない

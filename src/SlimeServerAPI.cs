@@ -81,12 +81,11 @@ public class SlimeServerAPI : ServerAPI
 		// An empty or null message or result code counts as a plain connection failure, which the
 		// maintenance screen shows as its fixed text.
 		if (err.message == string.Empty || 
-		    err.message == string.Empty || 
 		    err.message == null)
 		{
 			SystemManagerSingleton.specailErrorStr = "通信に失敗しました。";
 		}
-		else if(err.result_code == null || err.result_code == string.Empty||err.result_code == string.Empty )
+		else if(err.result_code == null || err.result_code == string.Empty )
 		{
 			SystemManagerSingleton.specailErrorStr = "通信に失敗しました。";
 		}
@@ -162,13 +161,12 @@ public class SlimeServerAPI : ServerAPI
 	{
 		SystemManagerSingleton.err = err;
 		if (err.message == string.Empty || 
-			err.message == string.Empty || 
 		    err.message == null)
 		{
 			SystemManagerSingleton.specailErrorStr = "通信に失敗しました。";
 			SystemManagerSingleton.err = err;
 		}
-		else if(err.result_code == null || err.result_code == string.Empty||err.result_code == string.Empty)
+		else if(err.result_code == null || err.result_code == string.Empty)
 		{
 			SystemManagerSingleton.specailErrorStr = "通信に失敗しました。";
 			SystemManagerSingleton.err = err;
@@ -188,11 +186,11 @@ public class SlimeServerAPI : ServerAPI
 		IDictionary<string, object> json = ServerManager.GetCommonJsonDictionary();
 
 		//ここからJSON
-		IDictionary<string, string> dic1 = new Dictionary<string, string>();
+		IDictionary<string, string> relationData = new Dictionary<string, string>();
 		// The score is sent as a string inside relation_data, added on top of the common request
 		// fields.
-		dic1.Add("score",score.ToString());
-		json.Add ("relation_data", dic1);
+		relationData.Add("score",score.ToString());
+		json.Add ("relation_data", relationData);
 		
 		// リクエスト送信
 		SingletonMonoBehaviour<ServerManager>.Instance.Request(url, SaveDataManager.user_id, json,
