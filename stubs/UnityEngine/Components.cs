@@ -68,7 +68,7 @@ namespace UnityEngine
         /// <summary>The end event of the state's clip, once, when the clip has reached its end.</summary>
         internal string TakeEndEvent()
         {
-            if (ended || Time.time - enteredAt < 1 || !endEvents.TryGetValue(state, out string method)) return null;
+            if (ended || GetCurrentAnimatorStateInfo(0).normalizedTime < 1 || !endEvents.TryGetValue(state, out string method)) return null;
             ended = true;
             return method;
         }
